@@ -378,7 +378,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 
     public void EnemyDecrese()
     {
-        
+        if (--TotalEnemies[selectedLevel_Prefs] == 0) level_complete_dailoug();
     }
 	 /// <summary>
 	 /// Four seconds of loading screen is real time here, because timeScale was set to 1 in Awake.

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemyShooting_AI : MonoBehaviour {
+
+    public GameObject player;
+}

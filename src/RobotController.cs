@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RobotController : MonoBehaviour {
+
+    public int currentHealth;
+    public Gameplay_Script_Handler gamePlay;
+}
