@@ -196,6 +196,7 @@ public static class GameplayScene
         kicker.AddComponent<Animation>();
         var cutscene = kicker.AddComponent<CutsceneHandler>();
         cutscene.patrolWayPoints = new[] { At(Obj("Patrol 1", lifeTime.CutSceneStuff), 6, 0, 0).transform, At(Obj("Patrol 2", lifeTime.CutSceneStuff), 6, 0, 8).transform };
+        cutscene.atTargetWaitTime = 0.5f;
         cutscene.lookAtTarget = kickedCar.transform;
         cutscene.Power = 500;
         cutscene.Rcc_canvas = gsh.RCC_Canvas;

@@ -191,7 +191,7 @@ namespace UnityEngine.AI
         Vector3 target;
         bool hasTarget, stopped;
         public Vector3 destination { get { return hasTarget ? target : transform.position; } set { target = value; hasTarget = true; } }
-        public float remainingDistance { get { return (destination - transform.position).magnitude; } }
+        public float remainingDistance { get { float d = (destination - transform.position).magnitude; return d < 1e-3f ? 0 : d; } }
         public void Stop(bool stopUpdates) { stopped = true; }
         internal override void Tick(float dt)
         {
