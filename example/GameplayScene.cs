@@ -87,7 +87,7 @@ public static class GameplayScene
         Box(At(Obj("Buildings"), 100, 0, 100), false, 20);
         GameObject[] bustSpots = new[] { "BustSpotLvl1", "BustSpotLvl3", "BustSpotLvl9" }.Select(n => Box(Obj(n, null, false), true, 6)).ToArray();
 
-        CheckCollision Checks(GameObject go)
+        void Checks(GameObject go)
         {
             var check = go.AddComponent<CheckCollision>();
             check.gsh = gsh;
@@ -99,7 +99,6 @@ public static class GameplayScene
             check.BustSpotLvl9 = bustSpots[2];
             check.EnemyCarHealth = gsh.EnemyCarHealthBar;
             check.BustingFiller = busting.gameObject;
-            return check;
         }
         GameObject Car(string name, bool ai)
         {

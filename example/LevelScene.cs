@@ -2,7 +2,6 @@ using System.Linq;
 using CnControls;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.UI;
 using static Make;
 
 /// <summary>

@@ -37,8 +37,7 @@ public static class Make
 
     public static Button Btn(string name, GameObject parent, bool active = true)
     {
-        var button = Img(name, parent, active).gameObject.AddComponent<Button>();
-        return button;
+        return Img(name, parent, active).gameObject.AddComponent<Button>();
     }
 
     public static Slider Bar(string name, GameObject parent)
@@ -61,9 +60,9 @@ public static class Make
         return new AudioClip { name = name };
     }
 
-    public static AudioSource Sound(string name, GameObject parent = null)
+    public static AudioSource Sound(string name)
     {
-        var source = Obj(name, parent).AddComponent<AudioSource>();
+        var source = Obj(name).AddComponent<AudioSource>();
         source.clip = Clip(name);
         return source;
     }

@@ -20,10 +20,16 @@ namespace UnityEngine
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysPressed = new HashSet<KeyCode>();
         internal static bool building;
         internal static string sceneToLoad;
-        static readonly List<GameObject[]> contacts = new List<GameObject[]>();
+        static readonly List<Contact> contacts = new List<Contact>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static int frameCount, printed;
         static double time;
+
+        class Contact
+        {
+            public GameObject a, b;
+            public bool trigger;
+        }
 
         public static IReadOnlyList<GameObject> Objects { get { return objects; } }
 
@@ -82,11 +88,11 @@ namespace UnityEngine
             foreach (GameObject go in Live())
                 foreach (Component c in go.components.ToArray())
                     if (!(c is Behaviour) || ((Behaviour)c).enabled) c.Tick(Time.deltaTime);
-            foreach (GameObject[] pair in contacts.ToArray())
-                if (pair[2] != null && pair[0].activeInHierarchy && pair[1].activeInHierarchy)
+            foreach (Contact c in contacts.ToArray())
+                if (c.trigger && c.a.activeInHierarchy && c.b.activeInHierarchy)
                 {
-                    SendAll(pair[0], "OnTriggerStay", pair[1].GetComponent<Collider>());
-                    SendAll(pair[1], "OnTriggerStay", pair[0].GetComponent<Collider>());
+                    SendAll(c.a, "OnTriggerStay", c.b.GetComponent<Collider>());
+                    SendAll(c.b, "OnTriggerStay", c.a.GetComponent<Collider>());
                 }
             Broadcast("Update");
             foreach (Coroutine c in coroutines.ToArray())
@@ -113,7 +119,7 @@ namespace UnityEngine
         {
             Collider ca = Need(a), cb = Need(b);
             bool trigger = ca.isTrigger || cb.isTrigger;
-            contacts.Add(new[] { a, b, trigger ? a : null });
+            contacts.Add(new Contact { a = a, b = b, trigger = trigger });
             if (trigger)
             {
                 SendAll(a, "OnTriggerEnter", cb);
@@ -130,10 +136,10 @@ namespace UnityEngine
 
         public static void Leave(GameObject a, GameObject b)
         {
-            GameObject[] pair = contacts.FirstOrDefault(p => p[0] == a && p[1] == b || p[0] == b && p[1] == a);
-            if (pair == null) throw new InvalidOperationException(a.name + " and " + b.name + " are not in contact");
-            contacts.Remove(pair);
-            bool trigger = pair[2] != null;
+            Contact contact = contacts.FirstOrDefault(c => c.a == a && c.b == b || c.a == b && c.b == a);
+            if (contact == null) throw new InvalidOperationException(a.name + " and " + b.name + " are not in contact");
+            contacts.Remove(contact);
+            bool trigger = contact.trigger;
             if (!trigger && (Need(a) is CharacterController || Need(b) is CharacterController)) return;
             SendAll(a, trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)Need(b) : new Collision(b));
             SendAll(b, trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)Need(a) : new Collision(a));
@@ -147,17 +153,13 @@ namespace UnityEngine
         }
 
         // A message to every script of the object that has the method, private ones too.
-        public static int SendAll(GameObject go, string method, params object[] args)
+        public static void SendAll(GameObject go, string method, params object[] args)
         {
-            int sent = 0;
             foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
             {
                 MethodInfo m = Method(script.GetType(), method, args.Length);
-                if (m == null) continue;
-                sent++;
-                Call(script, m, args);
+                if (m != null) Call(script, m, args);
             }
-            return sent;
         }
 
         internal static MethodInfo Method(Type type, string name, int argCount)
@@ -306,7 +308,7 @@ namespace UnityEngine
             go.destroyed = true;
             foreach (Component c in go.components) c.destroyed = true;
             foreach (Transform child in go.transform.children) Forget(child.gameObject);
-            contacts.RemoveAll(p => p[0] == go || p[1] == go);
+            contacts.RemoveAll(c => c.a == go || c.b == go);
         }
 
         static void Clear()

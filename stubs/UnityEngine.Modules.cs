@@ -89,13 +89,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public RigidbodyConstraints constraints;
-        public float mass = 1;
         internal Vector3 velocity;
 
         // One physics step of the force, relative to the body's rotation.
         public void AddRelativeForce(Vector3 force)
         {
-            if ((constraints & RigidbodyConstraints.FreezePosition) == 0) velocity += transform.rotation * force * (Engine.FrameSeconds / mass);
+            if ((constraints & RigidbodyConstraints.FreezePosition) == 0) velocity += transform.rotation * force * Engine.FrameSeconds;
         }
         internal override void Tick(float dt)
         {
