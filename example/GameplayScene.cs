@@ -22,18 +22,17 @@ public static class GameplayScene
         Sound("Level Complete Sound");
         gsh.GP_sound = Sound("GP Sound").gameObject;
 
-        gsh.loadingScreenObject = Obj("Loading Screen", null, false);
+        GameObject canvas = At(Obj("GP Canvas"), Screen.width / 2, Screen.height / 2, 0);
+        gsh.loadingScreenObject = Obj("Loading Screen", canvas, false);
         Label("Hint", gsh.loadingScreenObject).gameObject.AddComponent<Hint_Populate_Data>().hint_data = new[] {
             "Hit the speeding car again and again to stop it.",
             "Stay in the bust spot until the bar is full.",
             "Crashing into buildings at speed damages your car.",
             "Rockets find the nearest enemy by themselves." };
-
-        GameObject canvas = At(Obj("GP Canvas"), Screen.width / 2, Screen.height / 2, 0);
         gsh.gp_1 = Obj("gp_1", canvas, false);
         gsh.gp_2 = Obj("gp_2", canvas, false);
         gsh.gp_3 = Obj("gp_3", canvas, false);
-        gsh.objective_dailoug = Dialog("Objective Dialog", canvas);
+        gsh.objective_dailoug = Dialog("Objective Dialog", canvas, true);
         Label("Objective Title", gsh.objective_dailoug, "Objective");
         Label("Objective Text", Obj("Objective Body", gsh.objective_dailoug));
         gsh.pause_dailoug = Dialog("Pause Dialog", canvas);

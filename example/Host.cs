@@ -128,10 +128,10 @@ public class Host
         else throw new ArgumentException("no " + path[1] + " on " + path[0]);
     }
 
-    // The object's active flag and position, and each component's public values.
+    // The object's active flag, position and facing, and each component's public values.
     static void Show(GameObject go)
     {
-        Engine.Log(go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position);
+        Engine.Log(go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + ", facing " + go.transform.forward);
         var engineTypes = new[] { typeof(UnityEngine.Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
         foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
         {

@@ -33,7 +33,7 @@ public static class LevelScene
         var controller = player.AddComponent<PlayerController>();
         controller.animationNames = new[] { "Idle", "Walk", "running", "Jump", "GotHit", "Defend", "Death", "WeaponSwitch",
             "Attack", "AttackWithArmed", "SuperAttack01", "SuperAttack02", "ComboHit2", "ComboHit3", "ComboHit4" };
-        controller.weaponsColliders = new[] { "Left Fist", "Right Fist" }.Select(n => Box(Obj(n, player)).GetComponent<BoxCollider>()).ToArray();
+        controller.weaponsColliders = new[] { "Left Fist", "Right Fist" }.Select(n => Box(Obj(n, player), true).GetComponent<BoxCollider>()).ToArray();
         foreach (BoxCollider fist in controller.weaponsColliders) fist.enabled = false;
         string[] weapons = { "Sword", "Axe", "Bat" };
         controller.extraWeapons = Obj("Weapons", player);

@@ -45,13 +45,13 @@ public static class Make
         return Obj(name, parent).AddComponent<Slider>();
     }
 
-    // A dialog slides in and out with DialogAnimation.
-    public static GameObject Dialog(string name, GameObject parent)
+    // A dialog at the canvas centre; one that opens while time runs slides in and out with DialogAnimation.
+    public static GameObject Dialog(string name, GameObject parent, bool slides = false)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.SetActive(false);
         go.transform.parent = parent.transform;
-        go.AddComponent<DialogAnimation>();
+        if (slides) go.AddComponent<DialogAnimation>();
         return go;
     }
 

@@ -10,6 +10,7 @@ public class RobotTransformController : MonoBehaviour {
         Gameplay_Script_Handler gsh = GetComponent<Gameplay_Script_Handler>();
         GameObject from = toRobot ? gsh.playerCar : gsh.MyRobot;
         GameObject to = toRobot ? gsh.MyRobot : gsh.playerCar;
+        if (to.activeSelf) return;
 
         to.transform.position = from.transform.position;
         to.transform.rotation = from.transform.rotation;

@@ -113,11 +113,11 @@ namespace UnityEngine
 
         public static void Press(KeyCode key) { keysPressed.Add(key); }
 
-        // A contact between two objects with colliders: trigger messages when either is a trigger,
+        // A contact between two shown objects with colliders on: trigger messages when either is a trigger,
         // else a controller hit for the side that has a CharacterController, else collision messages.
         public static void Touch(GameObject a, GameObject b)
         {
-            Collider ca = Need(a), cb = Need(b);
+            Collider ca = Touchable(a), cb = Touchable(b);
             bool trigger = ca.isTrigger || cb.isTrigger;
             contacts.Add(new Contact { a = a, b = b, trigger = trigger });
             if (trigger)
@@ -143,6 +143,14 @@ namespace UnityEngine
             if (!trigger && (Need(a) is CharacterController || Need(b) is CharacterController)) return;
             SendAll(a, trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)Need(b) : new Collision(b));
             SendAll(b, trigger ? "OnTriggerExit" : "OnCollisionExit", trigger ? (object)Need(a) : new Collision(a));
+        }
+
+        static Collider Touchable(GameObject go)
+        {
+            Collider c = Need(go);
+            if (!go.activeInHierarchy) throw new InvalidOperationException(go.name + " is hidden");
+            if (!c.enabled) throw new InvalidOperationException(go.name + "'s collider is off");
+            return c;
         }
 
         static Collider Need(GameObject go)

@@ -23,5 +23,9 @@ public class RCC_MobileButtons : MonoBehaviour
 public class RCC_Camera : MonoBehaviour
 {
     public int cameraMode, cameraModes = 4;
-    public void ChangeCamera() { cameraMode = (cameraMode + 1) % cameraModes; }
+    public void ChangeCamera()
+    {
+        cameraMode = (cameraMode + 1) % cameraModes;
+        Engine.Log("camera " + name + ": mode " + cameraMode);
+    }
 }

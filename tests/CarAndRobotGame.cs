@@ -229,7 +229,7 @@ public class CarAndRobotGame : Play
         Assert.Equal(3, new[] { "2", "1", "Go!" }.Count(t => Seen("text CountDown: " + t) == 1));
         Assert.Equal(1, Seen("animation MyRobo2: running"));
         Assert.True(Get<SWS.splineMove>("MyRobo2").enabled);
-        Run("touch MyRobo Final");
+        Run("wait 0.1", "touch MyRobo Final");
         Assert.True(Active("Level Complete Dialog"));
         Level(7);
         string[] cars = { "PlayerCar", "Car_22 (1)", "Car_53 (1)" };
@@ -262,6 +262,9 @@ public class CarAndRobotGame : Play
         Assert.True(Active("MyRobo"));
         Assert.Equal(new Vector3(30, 4, 50), Obj("MyRobo").transform.position);
         Assert.False(Active("Gas"));
+        Obj("MyRobo").transform.position = new Vector3(10, 4, 140);
+        Run("wait 0.1", "touch MyRobo Final");
+        Assert.Equal(new Vector3(10, 4, 140), Obj("MyRobo").transform.position);
         Level(8);
         Run("wait 0.1", "touch PlayerCar Final");
         Assert.True(Active("MyRobo"));
@@ -361,7 +364,7 @@ public class CarAndRobotGame : Play
     public void G14_the_intro_cutscene_holds_the_level_back_and_kicks_the_car()
     {
         Run("prefs Selected_level 1", "load Gameplay", "wait 0.5");
-        Assert.False(Active("GP Canvas") || Active("Car Controls Menu"));
+        Assert.False(Active("GP Canvas") || Active("Car Controls Menu") || Active("Loading Screen"));
         Assert.True(Obj("Cutscene Robot").transform.position.x > 0);
         Run("touch \"Cutscene Robot\" \"Cutscene Car\"", "wait 1");
         Assert.Equal(1, Seen("animation Cutscene Robot: Kick"));
@@ -380,6 +383,7 @@ public class CarAndRobotGame : Play
         Level(1);
         Run("click Gameplay_Script ChangeCamera");
         Assert.Equal(1, Get<RCC_Camera>("RCC Camera").cameraMode);
+        Assert.Equal(1, Seen("camera RCC Camera: mode 1"));
     }
 
     [Fact]
@@ -395,12 +399,15 @@ public class CarAndRobotGame : Play
         Wait(0.1);
         Assert.False(dialog.gameObject.activeSelf);
         Assert.NotEqual(ScreenCentre, dialog.position);
+        Run("click Gameplay_Script pause_game_play", "wait 1", "click Gameplay_Script level_complete_dailoug");
+        Assert.Equal(ScreenCentre, Obj("Pause Dialog").transform.position);
+        Assert.Equal(ScreenCentre, Obj("Level Complete Dialog").transform.position);
     }
 
     [Fact]
     public void G17_hints_change_every_2_seconds()
     {
-        Run("set Hint_Populate_Data.enableHints true", "load Gameplay", "wait 1.9");
+        Run("set Hint_Populate_Data.enableHints true", "prefs Selected_level 2", "load Gameplay", "wait 1.9");
         Assert.StartsWith("Hint: ", Get<Text>("Hint").text);
         string first = Get<Text>("Hint").text;
         Wait(0.2);

@@ -28,11 +28,13 @@ public class OnFootGame : Play
     [Fact]
     public void P2_hud_buttons_attack_jump_defend_and_get_hit()
     {
-        OnFoot();
+        OnFoot(2);
         Run("click HUD PlayerAttack");
         Assert.Equal(1, Seen("animation Player: Attack"));
         Assert.True(Get<BoxCollider>("Left Fist").enabled);
-        Run("wait 1.1", "click HUD PlayerJump", "click HUD Defend", "click HUD PlayerGotHit");
+        Run("wait 1.1", "click HUD PlayerComboAttack", "wait 2");
+        Assert.Equal(0, Player.position.y, 2);
+        Run("click HUD PlayerJump", "click HUD Defend", "click HUD PlayerGotHit");
         Assert.Equal(1, Seen("sound SoundManager: sound 10"));
         Assert.Equal(1, Seen("animation Player: Defend"));
         Assert.Equal(100, Controller.currentHealth);
