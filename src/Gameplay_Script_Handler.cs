@@ -667,10 +667,10 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 
 	public void next_button_pressed(){
         GameObject.Find("Button Sound").GetComponent<AudioSource>().Play();
-		// While more level entries remain, the next level is stored and scene index 2 is reloaded,
-		// where Awake reads it back. Past the last entry, the flags for the menu are set and scene
+		// While an entry for the next level exists, it is stored and scene index 2 is reloaded,
+		// where Awake reads it back. After the last level, the flags for the menu are set and scene
 		// 0 is loaded instead.
-		if (selectedLevel_Prefs < totalLevels.Length) {
+		if (selectedLevel_Prefs + 1 < totalLevels.Length) {
 			PlayerPrefs.SetInt ("Selected_level", PlayerPrefs.GetInt ("Selected_level", 1) + 1);
 			selectedLevel_Prefs = PlayerPrefs.GetInt ("Selected_level", 1);
 			// Scene index 2 must be the gameplay scene in the build settings.

@@ -64,18 +64,19 @@ public class CarAndRobotGame : Play
     [Fact]
     public void G4_restart_home_and_next_load_their_scenes()
     {
-        Level(3);
+        Level(10);
         Run("click Gameplay_Script restart_game_play", "wait 0.1");
         Assert.Equal(2, Seen("scene Gameplay loaded"));
         Run("click Gameplay_Script next_button_pressed", "wait 0.1");
-        Assert.Equal(4, PlayerPrefs.GetInt("Selected_level"));
-        Assert.True(Active("Level 4"));
+        Assert.Equal(11, PlayerPrefs.GetInt("Selected_level"));
+        Assert.True(Active("Level 11"));
         Run("click Gameplay_Script home", "wait 0.1");
         Assert.Equal(1, Seen("scene Main_Menu loaded"));
-        Level(12);
+        Level(11);
         Run("click Gameplay_Script next_button_pressed", "wait 0.1");
         Assert.Equal("Yes", PlayerPrefs.GetString("Coming_From_GP"));
         Assert.Equal(1, Seen("scene #0 loaded"));
+        Assert.Equal(0, Seen("analytics: User started playing : 12"));
     }
 
     [Fact]
