@@ -87,6 +87,7 @@ public static class LevelScene
         Box(At(Obj("Ground", null, true, "Ground"), 0, -0.5f, 0)).GetComponent<BoxCollider>().size = new Vector3(200, 1, 200);
         Box(At(Obj("0", null, true, "ExtraWeapon"), 5, 0, 5));
         Box(At(Obj("1", null, true, "ExtraWeapon"), -5, 0, 5));
+        Box(At(Obj("2", null, true, "ExtraWeapon"), 0, 0, -5));
         Box(At(Obj("Prisoner", null, true, "Prisoner"), 8, 0, 10));
         Box(At(Obj("Guard", null, true, "Enemy"), -8, 0, 10));
     }

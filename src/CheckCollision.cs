@@ -44,8 +44,9 @@ public class CheckCollision : MonoBehaviour {
 
 			if ( selected_level == 4) {
 
-				// checkPointOnce is cleared in OnTriggerExit, so a checkpoint counts once per
-				// entry even if several trigger colliders overlap.
+				// checkPointOnce is cleared in OnTriggerExit, or below when the checkpoint is hidden
+				// (a hidden one sends no exit), so a checkpoint counts once per entry even if several
+				// trigger colliders overlap.
 				if (!checkPointOnce) {
 
 					checkPointOnce = true;
@@ -60,6 +61,7 @@ public class CheckCollision : MonoBehaviour {
 					
 					cpNow++;
 					other.gameObject.SetActive (false);
+					checkPointOnce = false;
 
 				}
 

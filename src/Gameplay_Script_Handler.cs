@@ -392,7 +392,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		
 	// Update is called once per frame
 	void Update () {
-		if (Input.GetKeyDown (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape) && !level_complete_or_fail_event) {
 			pause_game_play ();
 		}
 		// These flags let a level end be triggered by hand from the Inspector. Each flag clears
@@ -593,7 +593,6 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         if (selectedLevel_Prefs == 9)
         {
             StartCoroutine(GetDelay(2f));
-            level_complete_dailoug();
            
             
         }
@@ -601,6 +600,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
     private IEnumerator GetDelay(float delay)
     {
         yield return new WaitForSeconds(delay);
+        level_complete_dailoug();
     }
 	public void level_fail_dailoug(){
 		// This flag is shared with level_complete_dailoug. Whichever outcome fires first wins, and

@@ -293,7 +293,7 @@ public class HUD : MonoBehaviour {
         GameConstants.currentGameState = GameConstants.GameState.GamePlay;
         currentMeue = GP_Menus.GamePlayHUD;
         transform.GetChild(0).gameObject.SetActive(true);
-        mapCam.gameObject.SetActive(true);
+        mapCam.gameObject.SetActive(isMapCamVisible);
     }
 
     public void PauseLevel()
@@ -316,11 +316,12 @@ public class HUD : MonoBehaviour {
         // delay lasts 1.5 s of real time.
         Time.timeScale = 0.5f;
 
-        // With 15 levels per episode, the last level (index 14) disables Next and unlocks nothing.
+        // With 15 levels per episode, the last level (index 14) disables Next and unlocks nothing;
+        // a replay of an earlier level keeps the higher unlock already stored.
         if (GameConstants.currentLevel + 1 >= 15) {
             nextLevelBtn.interactable = false;
         }
-        else
+        else if (GameConstants.currentLevel + 1 > PlayerPrefs.GetInt("unlockedLevel_ep" + GameConstants.currentexpisode))
         {
             GameConstants.unlockedLevel = GameConstants.currentLevel + 1;
 			// Unlock progress is stored per episode under its own key.

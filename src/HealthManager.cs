@@ -119,11 +119,13 @@ public class HealthManager : MonoBehaviour {
 				UpdateHealthEnemy ();
 
 				applyingDamage = true;
+				// A hit past zero kills at once through the branch below, which counts the enemy.
+				if (totalHealth < 0) applyDamageEnemy (0);
 			} else {
 				if (!onceDead) {
 					onceDead = true;
 					// Enemy bar is reset to full at death.
-					EnemyHealthFiller.fillAmount = 1;
+					if (EnemyHealthFiller != null) EnemyHealthFiller.fillAmount = 1;
 					die ();
 					gsh.totalEnemiesLvl11--;
 					gsh.UpdateEnemyCountLvl11 (gsh.totalEnemiesLvl11);

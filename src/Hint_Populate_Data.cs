@@ -24,10 +24,9 @@ public class Hint_Populate_Data : MonoBehaviour {
 	
 
 	IEnumerator showHint(){
-		// A repeat of the previous hint is redrawn immediately; with one hint this recursion never
-		// waits.
+		// A repeat of the previous hint is redrawn immediately, unless it is the only hint.
 		display_hintNumber = Random.Range(0,hint_data.Length);
-		if (display_hintNumber != previousHint) {
+		if (display_hintNumber != previousHint || hint_data.Length == 1) {
 			GetComponent<Text> ().text = "Hint: " + hint_data [display_hintNumber];
 			previousHint = display_hintNumber;
 			yield return new WaitForSeconds (2);

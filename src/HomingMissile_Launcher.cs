@@ -65,8 +65,8 @@ public class HomingMissile_Launcher : MonoBehaviour
     void fireRocket()
     {
 
-        // Only the first entry is checked for null; a destroyed enemy later in the list is still
-        // dereferenced.
+        // Destroyed enemies drop out of the list, so only live ones are measured and marked.
+        enemiesInScene = System.Array.FindAll(enemiesInScene, enemy => enemy != null);
         if (enemiesInScene.Length > 0 && enemiesInScene[0] != null)
         {
             closestTarget = findClosestTarget();
@@ -76,6 +76,7 @@ public class HomingMissile_Launcher : MonoBehaviour
         else
         {
             closestTarget = noTarget;
+            enemyFound = false;
         }
     }
 

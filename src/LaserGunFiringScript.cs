@@ -57,7 +57,7 @@ public class LaserGunFiringScript : MonoBehaviour {
              IEnumerator StartFiring(GameObject EnemyObject)
              {
                  yield return new WaitForSeconds(0.2f);
-                 EnemyObject.GetComponent<HealthManager>().applyDamage(1);
+                 if (EnemyObject != null) EnemyObject.GetComponent<HealthManager>().applyDamage(1);
              }
 
 

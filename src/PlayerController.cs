@@ -224,7 +224,7 @@ public class PlayerController : MonoBehaviour {
     }
     public void AttackWithArmed()
     {
-        if (isDied || currentState == mAnimationStates.Attack || mAnimation.IsPlaying("Walk") || mAnimation.IsPlaying("running"))
+        if (isDied || currentState == mAnimationStates.AttackWithArmed || mAnimation.IsPlaying("Walk") || mAnimation.IsPlaying("running"))
             return;
 
         if (currentWeapon == 0)
@@ -438,8 +438,8 @@ public class PlayerController : MonoBehaviour {
         // -1 -> 1.
         if (currentWeapon >= 0)
         {
-            // At the last slot the index becomes -1 whether or not isNextWeapon is set.
-            if (currentWeapon >= weaponUsed.Length - 1)
+            // A switch from the last slot goes to unarmed (-1).
+            if (isNextWeapon && currentWeapon >= weaponUsed.Length - 1)
                 currentWeapon = -1;
             else if (isNextWeapon)
             {

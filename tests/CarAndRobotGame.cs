@@ -59,6 +59,9 @@ public class CarAndRobotGame : Play
         Assert.Equal(1, Time.timeScale);
         Assert.False(Active("Pause Dialog"));
         Assert.True(Active("gp_1"));
+        Run("click Gameplay_Script level_fail_dailoug", "key Escape");
+        Assert.False(Active("Pause Dialog"));
+        Assert.True(Time.timeScale < 0.001f);
     }
 
     [Fact]
@@ -192,7 +195,7 @@ public class CarAndRobotGame : Play
     public void On_lap_2_a_checkpoint_counts_twice_and_is_removed()
     {
         Level(4);
-        Run("touch PlayerCar Final", "wait 0.6", "touch PlayerCar cp1", "leave PlayerCar cp1", "touch PlayerCar cp2");
+        Run("touch PlayerCar Final", "wait 0.6", "touch PlayerCar cp1", "touch PlayerCar cp2");
         Assert.Equal("4/22", Get<Text>("Checkpoints").text);
         Assert.False(Active("cp1"));
     }
@@ -314,7 +317,9 @@ public class CarAndRobotGame : Play
     public void Level_11_counts_the_evil_bots_down_and_completes_at_none()
     {
         Level(11);
-        for (int i = 1; i <= 10; i++)
+        Run("click " + Bot1 + " applyDamageEnemy 150", "wait 0.1");
+        Assert.Equal("evil bots : 9 / 10", Get<Text>("Evil Bots").text);
+        for (int i = 2; i <= 10; i++)
         {
             Assert.False(Active("Level Complete Dialog"));
             Run("click \"Evil Bot " + i + "\" applyDamageEnemy 100", "click \"Evil Bot " + i + "\" applyDamageEnemy 100");
@@ -340,6 +345,11 @@ public class CarAndRobotGame : Play
         Assert.Equal(-200, Get<HealthManager>("Evil Bot 1").totalHealth);
         Assert.Equal(1, Seen("spawn Explosion(Clone)"));
         Assert.Equal(1, Seen("destroy Rocket(Clone)"));
+        Level(11);
+        Obj("Evil Bot 2").transform.position = new Vector3(0, 5, 5);
+        Run("click \"Evil Bot 2\" applyDamage 400", "wait 1.2", "click \"Rocket Launcher\" rocketLauncher_Clicked", "wait 3");
+        Assert.Equal(1, Seen("destroy Evil Bot 2"));
+        Assert.Equal(Obj("Evil Bot 1").transform.position, Obj("Rocket(Clone)").transform.position);
     }
 
     [Fact]
@@ -413,6 +423,10 @@ public class CarAndRobotGame : Play
         string first = Get<Text>("Hint").text;
         Wait(0.2);
         Assert.NotEqual(first, Get<Text>("Hint").text);
+        Run("load Gameplay");
+        Get<Hint_Populate_Data>("Hint").hint_data = new[] { "The only hint." };
+        Wait(2.1);
+        Assert.Equal("Hint: The only hint.", Get<Text>("Hint").text);
     }
 
     [Fact]

@@ -82,6 +82,9 @@ public class OnFootGame : Play
         Wait(0.5);
         Assert.True(Active("Sword"));
         Assert.True(Controller.isWeaponExist);
+        OnFoot();
+        Run("touch Player 2", "wait 0.5");
+        Assert.True(Active("Bat") && Controller.isWeaponExist);
     }
 
     [Fact]
@@ -172,6 +175,10 @@ public class OnFootGame : Play
         Run("set GameConstants.currentGameState LevelFailed", "wait 1.6");
         Assert.True(Active("Level Failed"));
         Assert.Equal(1, Seen("sound Music: music 2"));
+        Run("prefs unlockedLevel_ep0 5");
+        OnFoot(1);
+        Run("set GameConstants.currentGameState LevelCompleted", "wait 1.6");
+        Assert.Equal(5, PlayerPrefs.GetInt("unlockedLevel_ep0"));
     }
 
     [Fact]
