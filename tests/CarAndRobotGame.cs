@@ -14,7 +14,7 @@ public class CarAndRobotGame : Play
     [InlineData(7, 1200, false, 1000)]
     [InlineData(10, 1000, true, 300)]
     [InlineData(11, 1000, true, 800)]
-    public void G1_level_start_sets_up_the_level_then_shows_its_objective(int level, int health, bool robot, float pool)
+    public void Level_start_sets_up_the_level_then_shows_its_objective(int level, int health, bool robot, float pool)
     {
         Run("prefs Selected_level " + level, "load Gameplay", "wait 3.9");
         Assert.True(Active("Level " + level));
@@ -31,7 +31,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G2_objective_ok_closes_the_dialog_and_starts_the_level()
+    public void Objective_ok_closes_the_dialog_and_starts_the_level()
     {
         Level(4);
         Assert.False(Active("Objective Dialog"));
@@ -46,7 +46,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G3_pause_freezes_time_and_resume_restores_it()
+    public void Pause_freezes_time_and_resume_restores_it()
     {
         Level(2);
         Run("key Escape");
@@ -65,7 +65,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G4_restart_home_and_next_load_their_scenes()
+    public void Restart_home_and_next_load_their_scenes()
     {
         Level(10);
         Run("click Gameplay_Script restart_game_play", "wait 0.1");
@@ -83,7 +83,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G5_complete_and_fail_show_their_dialogs_and_freeze_time()
+    public void Complete_and_fail_show_their_dialogs_and_freeze_time()
     {
         Level(2);
         Run("click Gameplay_Script level_complete_dailoug");
@@ -138,7 +138,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G6_hits_stop_the_enemy_car_and_the_bust_spot_completes_the_level()
+    public void Hits_stop_the_enemy_car_and_the_bust_spot_completes_the_level()
     {
         Level(9);
         Bust("Car_35", 1);
@@ -171,7 +171,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G7_checkpoints_vanish_and_final_ends_the_level_or_the_lap()
+    public void Checkpoints_vanish_and_final_ends_the_level_or_the_lap()
     {
         Level(2);
         Run("touch PlayerCar cp1");
@@ -201,7 +201,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G8_building_hits_at_speed_drain_the_car_and_fail_the_level()
+    public void Building_hits_at_speed_drain_the_car_and_fail_the_level()
     {
         Level(2);
         Run("set PlayerCar RCC_CarControllerV3.speed 60");
@@ -223,7 +223,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G9_races_count_down_release_the_racers_and_the_winner_completes()
+    public void Races_count_down_release_the_racers_and_the_winner_completes()
     {
         Run("prefs Selected_level 5", "load Gameplay", "wait 2.9");
         Assert.False(Active("MyRobo2"));
@@ -257,7 +257,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G10_the_car_turns_into_the_robot_where_it_stands()
+    public void The_car_turns_into_the_robot_where_it_stands()
     {
         Level(8);
         Obj("PlayerCar").transform.position = new Vector3(30, 4, 50);
@@ -276,7 +276,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G11_damage_fills_the_bar_and_the_last_enemy_ends_the_level()
+    public void Damage_fills_the_bar_and_the_last_enemy_ends_the_level()
     {
         Level(10);
         Run("click MyRobo applyDamage 30");
@@ -329,7 +329,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G12_the_rocket_homes_on_the_nearest_enemy_and_hits_it()
+    public void The_rocket_homes_on_the_nearest_enemy_and_hits_it()
     {
         Level(11);
         Run("click \"Rocket Launcher\" rocketLauncher_Clicked", "wait 0.9");
@@ -353,7 +353,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G13_the_laser_damages_an_enemy_on_its_line_until_disabled()
+    public void The_laser_damages_an_enemy_on_its_line_until_disabled()
     {
         Level(11);
         Run("click \"Laser Gun\" Enable_laser \"Laser Button\"", "wait 0.5");
@@ -372,7 +372,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G14_the_intro_cutscene_holds_the_level_back_and_kicks_the_car()
+    public void The_intro_cutscene_holds_the_level_back_and_kicks_the_car()
     {
         Run("prefs Selected_level 1", "load Gameplay", "wait 0.5");
         Assert.False(Active("GP Canvas") || Active("Car Controls Menu") || Active("Loading Screen"));
@@ -389,7 +389,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G15_the_camera_button_changes_the_camera_mode()
+    public void The_camera_button_changes_the_camera_mode()
     {
         Level(1);
         Run("click Gameplay_Script ChangeCamera");
@@ -398,7 +398,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G16_dialogs_slide_in_and_out()
+    public void Dialogs_slide_in_and_out()
     {
         Run("prefs Selected_level 2", "load Gameplay", "wait 4.1");
         Transform dialog = Obj("Objective Dialog").transform;
@@ -416,7 +416,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G17_hints_change_every_2_seconds()
+    public void Hints_change_every_2_seconds()
     {
         Run("set Hint_Populate_Data.enableHints true", "prefs Selected_level 2", "load Gameplay", "wait 1.9");
         Assert.StartsWith("Hint: ", Get<Text>("Hint").text);
@@ -430,7 +430,7 @@ public class CarAndRobotGame : Play
     }
 
     [Fact]
-    public void G18_timed_effects_remove_or_hide_themselves()
+    public void Timed_effects_remove_or_hide_themselves()
     {
         Level(11);
         var missile = Get<LauncherMechanics_Handler>("Rocket Launcher").rocket.GetComponent<HomingMissile_Launcher>();

@@ -10,7 +10,7 @@ public class OnFootGame : Play
     static PlayerController Controller { get { return Get<PlayerController>("Player"); } }
 
     [Fact]
-    public void P1_the_joystick_moves_the_player_once_the_objective_is_hidden()
+    public void The_joystick_moves_the_player_once_the_objective_is_hidden()
     {
         Run("load Level", "wait 0.1", "axis Vertical 1", "wait 0.5");
         Assert.Equal(Vector3.zero, Player.position);
@@ -26,7 +26,7 @@ public class OnFootGame : Play
     }
 
     [Fact]
-    public void P2_hud_buttons_attack_jump_defend_and_get_hit()
+    public void Hud_buttons_attack_jump_defend_and_get_hit()
     {
         OnFoot(2);
         Run("click HUD PlayerAttack");
@@ -71,7 +71,7 @@ public class OnFootGame : Play
     }
 
     [Fact]
-    public void P3_a_picked_up_weapon_is_in_hand_half_a_second_later()
+    public void A_picked_up_weapon_is_in_hand_half_a_second_later()
     {
         OnFoot();
         Run("touch Player 0");
@@ -102,7 +102,7 @@ public class OnFootGame : Play
     }
 
     [Fact]
-    public void P4_doors_and_people_answer_the_player()
+    public void Doors_and_people_answer_the_player()
     {
         OnFoot();
         Run("touch Player Door", "touch Player \"Locked Door\"", "touch Player Door");
@@ -129,7 +129,7 @@ public class OnFootGame : Play
     }
 
     [Fact]
-    public void P5_the_hud_shows_counters_profiles_and_the_map()
+    public void The_hud_shows_counters_profiles_and_the_map()
     {
         OnFoot(1);
         Run("set GameConstants.EnemyPoliceDiedCounter 1", "click HUD PlayerGotHit", "wait 0.1");
@@ -150,7 +150,7 @@ public class OnFootGame : Play
     }
 
     [Fact]
-    public void P6_menus_objective_pause_complete_rate_us_and_fail()
+    public void Menus_objective_pause_complete_rate_us_and_fail()
     {
         GameConstants.currentLevel = 2;
         Run("load Level", "wait 0.1");
@@ -191,7 +191,7 @@ public class OnFootGame : Play
     }
 
     [Fact]
-    public void P7_navigation_goes_through_the_loading_scene()
+    public void Navigation_goes_through_the_loading_scene()
     {
         OnFoot(3);
         Run("click HUD NextLevel", "wait 0.1");
