@@ -98,17 +98,17 @@ public class HUD : MonoBehaviour {
         
         // The flags and the panel-active checks keep each end menu from being triggered more than
         // once per level.
-        if (GameConstants.currentGameState == GameConstants.GameState.LevelFailed && !transform.GetChild(1).GetChild(1).gameObject.activeSelf && !isLevelFailed)
+        if (GameConstants.currentGameState == GameConstants.GameState.LevelFailed && !transform.GetChild(1).GetChild((int)GP_Menus.LevelFaided).gameObject.activeSelf && !isLevelFailed)
         {
             isLevelFailed = true;
             LevelFailed();
         }
-        else if (GameConstants.currentGameState == GameConstants.GameState.LevelCompleted && !transform.GetChild(1).GetChild(0).gameObject.activeSelf && !isLevelCompleted) 
+        else if (GameConstants.currentGameState == GameConstants.GameState.LevelCompleted && !transform.GetChild(1).GetChild((int)GP_Menus.LevelCompleted).gameObject.activeSelf && !isLevelCompleted) 
         {
             isLevelCompleted = true;
             LevelComplete();
         }
-        else if (GameConstants.currentGameState == GameConstants.GameState.LevelObjective && !transform.GetChild(1).GetChild(3).gameObject.activeSelf) 
+        else if (GameConstants.currentGameState == GameConstants.GameState.LevelObjective && !transform.GetChild(1).GetChild((int)GP_Menus.LevelObjective).gameObject.activeSelf) 
         {
             LevelObjective();
         }
@@ -200,7 +200,7 @@ public class HUD : MonoBehaviour {
         SceneManager.LoadScene(0);
     }
 
-    #region Shuffle_Copy
+    #region MapCamera
 
     public void changeMapCameraStatus()
     {
