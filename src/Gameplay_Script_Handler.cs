@@ -426,11 +426,11 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		objective_text ();
 	}
 
-	private void display_objective_dailoug2(string temp){
+	private void display_objective_dailoug(string text){
 		objective_dailoug.SetActive (true);
 		// The objective text always sits at child 1, then its child 0. Changing the dialog
 		// hierarchy breaks every objective setter.
-		objective_dailoug.transform.GetChild (1).GetChild (0).GetComponent<Text> ().text = temp;
+		objective_dailoug.transform.GetChild (1).GetChild (0).GetComponent<Text> ().text = text;
 	}
 	private void objective_text(string text){
 		objective_dailoug.SetActive (true);
@@ -483,7 +483,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         objective_dailoug.SetActive(false);        
         
         // Gameplay buttons come back two seconds after the objective dialog closes, not at once.
-        StartCoroutine(disable_game_play_buttons_on_start(2f));
+        StartCoroutine(show_game_play_buttons_delayed(2f));
 
         RCC_Canvas.GetComponent<RCC_DashboardInputs>().currentCarController = playerCar.GetComponent<RCC_CarControllerV3>();
 
@@ -506,9 +506,9 @@ public class Gameplay_Script_Handler : MonoBehaviour {
         }
     }
 	
-	IEnumerator disable_game_play_buttons_on_start(float disable_time){
+	IEnumerator show_game_play_buttons_delayed(float delay){
 		
-		yield return new WaitForSeconds (disable_time);
+		yield return new WaitForSeconds (delay);
 		show_all_game_play_buttons();
 	}
 
