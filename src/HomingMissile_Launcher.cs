@@ -15,7 +15,7 @@ public class HomingMissile_Launcher : MonoBehaviour
 
     public GameObject[] enemiesInScene;
 
-    private GameObject temp;
+    private GameObject nearestEnemy;
 
     public float velocity;
     public bool enemyFound;
@@ -28,9 +28,9 @@ public class HomingMissile_Launcher : MonoBehaviour
         // no target
         noTarget = GameObject.FindGameObjectWithTag("Player").transform.GetChild(3).gameObject;
 
-        fireRocket();
+        pickTarget();
 
-        // Rise is 0.5 s; onCompletePart1 then aims at whatever target fireRocket last picked.
+        // Rise is 0.5 s; onCompletePart1 then aims at whatever target pickTarget last picked.
         iTween.MoveTo(gameObject,
     iTween.Hash("x", rocketLauncher.transform.position.x + (Random.Range(10, 11) * (Time.deltaTime)),
     "y", rocketLauncher.transform.position.y + (Random.Range(10, 13) * (Time.deltaTime)),
@@ -45,7 +45,7 @@ public class HomingMissile_Launcher : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        fireRocket();
+        pickTarget();
       
 
     }
@@ -62,7 +62,7 @@ public class HomingMissile_Launcher : MonoBehaviour
     }
 
 
-    void fireRocket()
+    void pickTarget()
     {
 
         // Destroyed enemies drop out of the list, so only live ones are measured and marked.
@@ -95,7 +95,7 @@ public class HomingMissile_Launcher : MonoBehaviour
             float curDestance = diff.sqrMagnitude;
             if (curDestance < distance)
             {
-                temp = enemiesInScene[i];
+                nearestEnemy = enemiesInScene[i];
                 distance = curDestance;
             }
 
@@ -106,8 +106,8 @@ public class HomingMissile_Launcher : MonoBehaviour
             enemiesInScene[x].transform.GetChild(0).gameObject.SetActive(false) ;
         }
 
-        temp.transform.GetChild(0).gameObject.SetActive(true);
-        return temp;
+        nearestEnemy.transform.GetChild(0).gameObject.SetActive(true);
+        return nearestEnemy;
     }
     void OnCollisionEnter(Collision col)
     {
@@ -120,7 +120,7 @@ public class HomingMissile_Launcher : MonoBehaviour
 
         if (enemyFound)
         {
-            temp.transform.GetChild(0).gameObject.SetActive(false);
+            nearestEnemy.transform.GetChild(0).gameObject.SetActive(false);
         }
         Instantiate(explosiveDamage, transform.position, transform.rotation);
         Instantiate(explosion, transform.position, transform.rotation);
