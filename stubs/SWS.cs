@@ -14,7 +14,7 @@ namespace SWS
         {
             if (next >= waypoints.Length) return;
             Vector3 ahead = waypoints[next].position - transform.position;
-            float step = speed * Time.deltaTime, left = (float)System.Math.Sqrt(ahead.sqrMagnitude);
+            float step = speed * Time.deltaTime, left = ahead.magnitude;
             if (left <= step) transform.position = waypoints[next++].position;
             else transform.position += ahead * (step / left);
         }
