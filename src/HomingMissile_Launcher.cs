@@ -67,7 +67,7 @@ public class HomingMissile_Launcher : MonoBehaviour
 
         // Destroyed enemies drop out of the list, so only live ones are measured and marked.
         enemiesInScene = System.Array.FindAll(enemiesInScene, enemy => enemy != null);
-        if (enemiesInScene.Length > 0 && enemiesInScene[0] != null)
+        if (enemiesInScene.Length > 0)
         {
             closestTarget = findClosestTarget();
             enemyFound = true;
